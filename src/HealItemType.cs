@@ -1,0 +1,26 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "ItemType/HealItemType")]
+public class HealItemType : ItemType
+{
+    public override float UseItem(GameObject targetPlayer, float durability)
+    {
+        float playerHealth = targetPlayer.GetComponent<PlayerController>().GetHealthValue()[0];
+        float playerMaxHealth = targetPlayer.GetComponent<PlayerController>().GetHealthValue()[1];
+        float availableHealth = playerHealth - playerMaxHealth;
+
+        if (availableHealth < durability)
+        {
+           durability = durability - availableHealth;
+        }
+        else
+        {
+            availableHealth = durability;
+            durability = 0;
+        }
+        targetPlayer.GetComponent<PlayerController>().RequestChangeHealthServerRpc(availableHealth, targetPlayer);
+        Debug.Log($"Health set to {availableHealth} for {targetPlayer}");
+
+        return durability;
+    }
+}
