@@ -10,9 +10,8 @@ namespace UnityEngine
 {
     public static class Input
     {
-        public static float GetAxisRaw(string axisName) => axisName == "Horizontal"
-            ? Devices.Held("d", "right") - Devices.Held("a", "left")
-            : Devices.Held("w", "up") - Devices.Held("s", "down");
+        public static float GetAxisRaw(string axisName) =>
+            axisName == "Horizontal" ? Devices.Held("d") - Devices.Held("a") : Devices.Held("w") - Devices.Held("s");
     }
 }
 
@@ -46,7 +45,7 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        internal static int Held(string key, string arrow) => now.ContainsKey("<Keyboard>/" + key) || now.ContainsKey("<Keyboard>/" + arrow) ? 1 : 0;
+        internal static int Held(string key) => now.ContainsKey("<Keyboard>/" + key) ? 1 : 0;
     }
 
     public class ButtonControl(string path)
@@ -71,27 +70,25 @@ namespace UnityEngine.InputSystem
     public static class InputSystem
     {
         public static InputActionAsset actions { get; } =
-            InputActionAsset.FromJson(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "InputSystem_Actions.inputactions")));
+            new(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "InputSystem_Actions.inputactions")));
     }
 
-    public class InputActionAsset
+    public class InputActionAsset(string json)
     {
-        private JsonElement maps;
-
-        public static InputActionAsset FromJson(string json) => new() { maps = JsonDocument.Parse(json).RootElement.GetProperty("maps") };
+        private readonly JsonElement maps = JsonDocument.Parse(json).RootElement.GetProperty("maps");
 
         public InputAction FindAction(string actionNameOrId) =>
             maps.EnumerateArray().SelectMany(m => m.GetProperty("actions").EnumerateArray()
                 .Where(a => a.GetProperty("name").ValueEquals(actionNameOrId))
-                .Select(a => new InputAction(a.GetProperty("type").GetString(), m.GetProperty("bindings").EnumerateArray()
+                .Select(a => new InputAction(m.GetProperty("bindings").EnumerateArray()
                     .Where(b => b.GetProperty("action").ValueEquals(actionNameOrId)).Select(b => b.GetProperty("path").GetString()))))
                 .FirstOrDefault();
     }
 
-    public class InputAction(string type, IEnumerable<string> paths)
+    public class InputAction(IEnumerable<string> paths)
     {
         public bool WasPressedThisFrame() => Value(Devices.now) != 0 && Value(Devices.before) == 0;
-        public bool WasPerformedThisFrame() => type == "Button" ? WasPressedThisFrame() : Value(Devices.now) != 0;
+        public bool WasPerformedThisFrame() => Value(Devices.now) != 0;
         public T ReadValue<T>() where T : struct => (T)(object)Value(Devices.now);
 
         private float Value(Dictionary<string, float> state) => paths.Sum(p => state.GetValueOrDefault(p));
