@@ -26,8 +26,14 @@ public class InventoryItem : NetworkBehaviour
         if (durability <= 0)
         {
             targetPlayer.GetComponent<PlayerInventory>().DestroyInventoryItem(gameObject);
-            Destroy(gameObject);
+            DestroyServerRpc();
         }
+    }
+
+    [ServerRpc(RequireOwnership = false)]
+    private void DestroyServerRpc()
+    {
+        Destroy(gameObject);
     }
 
     public Sprite GetInventorySprite()

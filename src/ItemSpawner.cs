@@ -1,3 +1,4 @@
+using Unity.Netcode;
 using UnityEngine;
 
 public class ItemSpawner : MonoBehaviour
@@ -7,7 +8,10 @@ public class ItemSpawner : MonoBehaviour
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     void Start()
     {
-		Instantiate(spawnObject, this.transform.position, Quaternion.identity);
+		if (NetworkManager.Singleton.IsServer)
+		{
+			Instantiate(spawnObject, this.transform.position, Quaternion.identity).GetComponent<NetworkObject>().Spawn();
+		}
 		Destroy(gameObject);
     }
 }

@@ -128,6 +128,11 @@ public class PlayerController : NetworkBehaviour
 
     void FixedUpdate()
     {
+        if (!IsOwner)
+        {
+            return;
+        }
+
         // Calculate new velocity based on inputs
         speedX = Input.GetAxisRaw("Horizontal") * movSpeed / (1 + rotProximitytoVelocity / 90);
         speedY = Input.GetAxisRaw("Vertical") * movSpeed / (1 + rotProximitytoVelocity / 90);
@@ -182,7 +187,8 @@ public class PlayerController : NetworkBehaviour
                 // Apply damage
                 RequestChangeHealthServerRpc(-5, singleHit.transform.gameObject);
             }
-            else if (!singleHit.transform.CompareTag("Player"))
+            else if (!singleHit.transform.CompareTag("Player")
+                && singleHit.transform.GetComponent<PlayerController>() != null)
             {
                 RequestChangeHealthServerRpc(5, singleHit.transform.gameObject);
             }

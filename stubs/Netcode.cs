@@ -5,7 +5,10 @@ using UnityEngine;
 
 namespace Unity.Netcode
 {
-    public class ServerRpcAttribute : Attribute { }
+    public class ServerRpcAttribute : Attribute
+    {
+        public bool RequireOwnership;
+    }
 
     public class ClientRpcAttribute : Attribute { }
 
@@ -13,6 +16,7 @@ namespace Unity.Netcode
     {
         public static NetworkManager Singleton { get; private set; }
         public bool IsListening { get; private set; }
+        public bool IsServer => IsListening;
         public ulong LocalClientId => 0;
 
         public bool StartHost()
@@ -26,10 +30,13 @@ namespace Unity.Netcode
     public class NetworkObject : MonoBehaviour
     {
         public ulong OwnerClientId { get; private set; }
+        public bool IsSpawned { get; private set; }
+
+        public void Spawn() => SpawnWithOwnership(0);
 
         public void SpawnWithOwnership(ulong clientId)
         {
-            OwnerClientId = clientId;
+            (OwnerClientId, IsSpawned) = (clientId, true);
             gameObject.components.OfType<NetworkBehaviour>().ToList().ForEach(b => b.OnNetworkSpawn());
         }
     }
@@ -46,8 +53,8 @@ namespace Unity.Netcode
     {
         private NetworkObject networkObject;
 
-        public static implicit operator NetworkObjectReference(GameObject gameObject) =>
-            new() { networkObject = gameObject.GetComponent<NetworkObject>() };
+        public static implicit operator NetworkObjectReference(GameObject gameObject) => gameObject.GetComponent<NetworkObject>() is { IsSpawned: true } spawned
+            ? new() { networkObject = spawned } : throw new ArgumentException($"{gameObject} is not spawned");
 
         public bool TryGet(out NetworkObject networkObject)
         {
@@ -64,7 +71,6 @@ namespace Unity.Netcode.Components
         private Vector3 position;
         private Quaternion rotation;
 
-        // The server is this host, so a server-authoritative copy always commits.
         public bool CanCommitToTransform => OnIsServerAuthoritative() || IsOwner;
 
         protected virtual bool OnIsServerAuthoritative() => true;

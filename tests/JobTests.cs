@@ -90,7 +90,7 @@ public class JobTests
     {
         Frames("rightButton leftButton position=400,500");
         Assert.Equal(100, scene.Remote.Controller.GetHealthValue()[1]);
-        Player.position = new Vector3(1.5f, 1.2f, 0);
+        Player.position = new Vector3(2, 1.2f, 0);
         Frames("");
         Frames("rightButton leftButton position=400,500");
         Assert.Equal(95, scene.Remote.Controller.GetHealthValue()[1]);
@@ -104,8 +104,8 @@ public class JobTests
         PickUpAt(1);
         Assert.Equal(("heal", "oxygen"), (Local.Sprite(0), Local.Sprite(1)));
         Assert.Empty(Live<InventoryItem>());
-        Object.Instantiate(scene.HealPrefab, default, Quaternion.identity);
-        Object.Instantiate(scene.HealPrefab, default, Quaternion.identity);
+        Loader.Child(null, "Heal item spawner", 0, 0).AddComponent<ItemSpawner>().Load("spawnObject", scene.HealPrefab);
+        Loader.Child(null, "Heal item spawner", 0, 0).AddComponent<ItemSpawner>().Load("spawnObject", scene.HealPrefab);
         PickUpAt(0);
         Assert.Equal("heal", Local.Sprite(2));
         Assert.Single(Live<InventoryItem>());
@@ -179,5 +179,6 @@ public class JobTests
         Frames("d", 5);
         Assert.Equal(new Vector3(1.5f, 3, 0), scene.Remote.Player.transform.position);
         Assert.Equal(1, scene.Remote.Player.transform.up.y);
+        Assert.Equal(Vector2.zero, scene.Remote.Player.GetComponent<Rigidbody2D>().linearVelocity);
     }
 }
