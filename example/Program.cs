@@ -34,13 +34,16 @@ public class GameScene
         new GameObject("NetworkManager").AddComponent<NetworkManager>().StartHost();
         Local = new PlayerView("Local player", 0, 0, 0);
         Remote = new PlayerView("Remote player", 1.5f, 3, 1);
-        Loader.Child(null, "Heal item spawner", -2, 0).AddComponent<ItemSpawner>().Load("spawnObject", HealPrefab);
-        Loader.Child(null, "Oxygen item spawner", 2, 0).AddComponent<ItemSpawner>().Load("spawnObject", Item<OxygenItemType>("oxygen"));
+        Spawner(HealPrefab, -2);
+        Spawner(Item<OxygenItemType>("oxygen"), 2);
         var station = Loader.Child(null, "Oxygen station", 0, -4);
         var trigger = station.AddComponent<CircleCollider2D>();
         trigger.radius = 1;
         station.AddComponent<OxygenStation>().Load("proximityTrigger", trigger);
     }
+
+    public static void Spawner(GameObject prefab, float x) =>
+        Loader.Child(null, $"{prefab.name} item spawner", x, 0).AddComponent<ItemSpawner>().Load("spawnObject", prefab);
 
     private static GameObject Item<T>(string name) where T : ItemType, new()
     {

@@ -104,8 +104,8 @@ public class JobTests
         PickUpAt(1);
         Assert.Equal(("heal", "oxygen"), (Local.Sprite(0), Local.Sprite(1)));
         Assert.Empty(Live<InventoryItem>());
-        Loader.Child(null, "Heal item spawner", 0, 0).AddComponent<ItemSpawner>().Load("spawnObject", scene.HealPrefab);
-        Loader.Child(null, "Heal item spawner", 0, 0).AddComponent<ItemSpawner>().Load("spawnObject", scene.HealPrefab);
+        GameScene.Spawner(scene.HealPrefab, 0);
+        GameScene.Spawner(scene.HealPrefab, 0);
         PickUpAt(0);
         Assert.Equal("heal", Local.Sprite(2));
         Assert.Single(Live<InventoryItem>());
