@@ -1,10 +1,6 @@
-using System;
-using Unity.Collections;
 using Unity.Netcode;
-using Unity.Netcode.Components;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using Object = UnityEngine.Object;
 
 public class PlayerController : NetworkBehaviour
 {
