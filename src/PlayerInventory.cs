@@ -40,11 +40,11 @@ public class PlayerInventory : NetworkBehaviour
     {
         foreach (RaycastHit2D hit in Physics2D.CircleCastAll(rb.position, pickupRadius, rb.transform.up, pickupDistance))
         {
-            if (hit.transform.CompareTag("InventoryItem") && hit.transform != gameObject.transform && IsInventoryFull() != -1)
+            if (hit.transform.CompareTag("InventoryItem") && hit.transform != gameObject.transform && GetEmptySlotIndex() != -1)
             {
                 if (inventory[inventoryIndex] != null) //Check if item slot is occupied
                 {                  
-                    inventoryIndex = IsInventoryFull(); //item stores picked up item in empty slot
+                    inventoryIndex = GetEmptySlotIndex(); //item stores picked up item in empty slot
                 }
   
                 Sprite sprite = hit.transform.GetComponent<InventoryItem>().GetInventorySprite();  //Get item sprite from item ref
@@ -67,8 +67,7 @@ public class PlayerInventory : NetworkBehaviour
 
             inventory[inventoryIndex] = null;                           //Empty the selected slot
 
-            Sprite sprite = null;
-            hotbarSlots[inventoryIndex].GetComponent<Image>().sprite = sprite;   //Clear/nullify image sprite
+            hotbarSlots[inventoryIndex].GetComponent<Image>().sprite = null;   //Clear/nullify image sprite
  
             Debug.Log("drop");
             RequestPickupDropServerRpc(true, droppedItem); //Method to enable item and drop it at the inventory object location
@@ -91,25 +90,24 @@ public class PlayerInventory : NetworkBehaviour
                 int i = System.Array.IndexOf(inventory, item);
                 inventory[i] = null;
 
-                Sprite sprite = null;
-                hotbarSlots[i].GetComponent<Image>().sprite = sprite;
+                hotbarSlots[i].GetComponent<Image>().sprite = null;
             }
         }
 
     }
 
-    public int IsInventoryFull()
+    public int GetEmptySlotIndex()
     {
-        int bool1 = -1;
+        int emptySlot = -1;
         
         foreach (GameObject item in inventory)
         {
             if (item == null)
             {
-                bool1 = System.Array.IndexOf(inventory, item);                         
+                emptySlot = System.Array.IndexOf(inventory, item);                         
             }
         }
-        return bool1;
+        return emptySlot;
     }
 
     public float GetInventoryIndex()
