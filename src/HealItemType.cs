@@ -5,9 +5,9 @@ public class HealItemType : ItemType
 {
     public override float UseItem(GameObject targetPlayer, float durability)
     {
-        float playerHealth = targetPlayer.GetComponent<PlayerController>().GetHealthValue()[0];
-        float playerMaxHealth = targetPlayer.GetComponent<PlayerController>().GetHealthValue()[1];
-        float availableHealth = playerHealth - playerMaxHealth;
+        float playerMaxHealth = targetPlayer.GetComponent<PlayerController>().GetHealthValue()[0];
+        float playerHealth = targetPlayer.GetComponent<PlayerController>().GetHealthValue()[1];
+        float availableHealth = playerMaxHealth - playerHealth;
 
         if (availableHealth < durability)
         {

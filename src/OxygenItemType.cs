@@ -5,10 +5,10 @@ public class OxygenItemType : ItemType
 {
     public override float UseItem(GameObject targetPlayer, float durability)
     {
-        float playerOxygen = targetPlayer.GetComponent<PlayerController>().GetOxygenValue()[0];
+        float playerMaxOxygen = targetPlayer.GetComponent<PlayerController>().GetOxygenValue()[0];
         durability = 0;
-        targetPlayer.GetComponent<PlayerController>().SetOxygenLevel(playerOxygen);
-        Debug.Log($"Oxygen set to {playerOxygen} for {targetPlayer}");
+        targetPlayer.GetComponent<PlayerController>().SetOxygenLevel(playerMaxOxygen);
+        Debug.Log($"Oxygen set to {playerMaxOxygen} for {targetPlayer}");
 
         return durability;
     }
