@@ -150,8 +150,8 @@ public class PlayerController : NetworkBehaviour
         if (Mouse.current.rightButton.isPressed)
         {
             // Calculate request rotation to face mouse
-            var mousePos = mouseVec3.x - rb.position.x;
-            var rotZ = Mathf.Atan2(mouseVec3.y - rb.position.y, mousePos) * Mathf.Rad2Deg;
+            var mouseOffsetX = mouseVec3.x - rb.position.x;
+            var rotZ = Mathf.Atan2(mouseVec3.y - rb.position.y, mouseOffsetX) * Mathf.Rad2Deg;
             mouseRot = Quaternion.Euler(0, 0, rotZ - 90);
         }
         else
@@ -160,21 +160,21 @@ public class PlayerController : NetworkBehaviour
         }
 
         // Request rotation for rigidbody to move towards
-        if (rb.linearVelocity != Vector2.zero | Mouse.current.rightButton.isPressed)
+        if (rb.linearVelocity != Vector2.zero || Mouse.current.rightButton.isPressed)
         {
-            var slerp = Quaternion.RotateTowards(rb.transform.rotation, mouseRot, rotSpeed * Time.deltaTime);
-            rb.MoveRotation(slerp);
-            rotProximitytoVelocity = Quaternion.Angle(moveRot, slerp);
+            var newRot = Quaternion.RotateTowards(rb.transform.rotation, mouseRot, rotSpeed * Time.deltaTime);
+            rb.MoveRotation(newRot);
+            rotProximitytoVelocity = Quaternion.Angle(moveRot, newRot);
         }
     }
 
     public void MeleeAttack()
     {
         // Cast radius around player possible hits
-        var hit = Physics2D.CircleCastAll(rb.position, attackRadius, rb.transform.up, attackDistance);
+        var hits = Physics2D.CircleCastAll(rb.position, attackRadius, rb.transform.up, attackDistance);
         Debug.DrawRay(rb.position, rb.transform.up, Color.red);
 
-        foreach (var singleHit in hit)
+        foreach (var singleHit in hits)
         {
             // Check if player and not self
             if (singleHit.transform.CompareTag("Player")
