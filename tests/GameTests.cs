@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jobs, through the example's scene and typed frames.
-public class JobTests
+// What players do, through the example's scene and typed frames.
+public class GameTests
 {
     private readonly GameScene scene = new();
     private PlayerView Local => scene.Local;
